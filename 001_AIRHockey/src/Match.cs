@@ -92,11 +92,11 @@ namespace A.IRHockey
                 Vector2 motion = dot - mallets[i];
                 mallets[i] = dot;
                 // A mallet touching the puck gives it its own motion; the post rule then sends the
-                // puck away from the mallet, which needs a speed to aim.
+                // puck away from the mallet, which needs a speed and a direction to aim.
                 if ((puck.Center - dot).Length() < puck.Radius + MalletRadius && deltaTime > 0)
                 {
                     puck.Speed += motion / deltaTime;
-                    if (puck.Speed != Vector2.Zero)
+                    if (puck.Speed != Vector2.Zero && puck.Center != dot)
                         puck.CheckGoalPostCollision(dot, MalletRadius);
                 }
             }

@@ -42,9 +42,9 @@ namespace A.IR_Connect4.GameStates
 
          size = new Vector2(600, 400);
 
-         // Centres the 600-wide dialog horizontally and keeps it 20 pixels from the top. On a
-         // 1280-wide viewport X is 640 - 300 = 340.
-         position = new Vector2(game.GraphicsDevice.Viewport.Width * 0.5f - size.X * 0.5f, 20);
+         // Centres the 600-wide dialog horizontally in the 1440 units the global matrix scales, and
+         // keeps it 20 units from the top: X is 720 - 300 = 420.
+         position = new Vector2(1440 * 0.5f - size.X * 0.5f, 20);
          currentState = State.Active;
          guiManager = new GUI.GUIManager(game, this.cursor);
          GUI.HorizontalSlider slider = new GUI.HorizontalSlider(game, this.cursor);
