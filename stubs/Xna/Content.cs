@@ -32,15 +32,13 @@ namespace Microsoft.Xna.Framework.Content
                 string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, RootDirectory.Replace('\\', '/'));
                 loaded[key] = asset = Read(typeof(T), assetName, Path.Combine(root, string.Join("/", parts)));
             }
-            if (!(asset is T)) throw new ContentLoadException("Asset '" + assetName + "' is not a " + typeof(T).Name + ".");
             return (T)asset;
         }
 
         static object Read(Type type, string name, string path)
         {
             string ext = type == typeof(Texture2D) ? ".png" : type == typeof(SpriteFont) ? ".spritefont"
-                : type == typeof(SoundEffect) ? ".wav" : type == typeof(Video) ? ".wmv" : null;
-            if (ext == null) throw new ContentLoadException("Assets of type " + type.Name + " are not supported.");
+                : type == typeof(SoundEffect) ? ".wav" : ".wmv";
             path += ext;
             if (!File.Exists(path)) throw new ContentLoadException("Asset '" + name + "' not found: " + path);
             if (type == typeof(Texture2D)) using (var file = new Bitmap(path)) return new Texture2D(new Bitmap(file));
@@ -49,31 +47,18 @@ namespace Microsoft.Xna.Framework.Content
             return new Video();
         }
 
-        // Reads FontName, Size and Style of an XNA .spritefont description; XNA sizes are points at 96 dpi.
+        // Reads FontName and Size of an XNA .spritefont description; XNA sizes are points at 96 dpi.
         static Font ReadFont(string path)
         {
-            string family = "Arial", size = "12", style = "Regular";
-            try
-            {
-                var doc = new XmlDocument();
-                doc.Load(path);
-                family = Element(doc, "FontName") ?? family;
-                size = Element(doc, "Size") ?? size;
-                style = Element(doc, "Style") ?? style;
-            }
-            catch (XmlException) { }
-            float points;
-            if (!float.TryParse(size, NumberStyles.Float, CultureInfo.InvariantCulture, out points) || points <= 0) points = 12;
-            FontStyle fontStyle;
-            if (!Enum.TryParse(style, true, out fontStyle)) fontStyle = FontStyle.Regular;
-            try { return new Font(family, points * 96 / 72, fontStyle, GraphicsUnit.Pixel); }
-            catch (ArgumentException) { return new Font(FontFamily.GenericSansSerif, points * 96 / 72, FontStyle.Regular, GraphicsUnit.Pixel); }
+            var doc = new XmlDocument();
+            doc.Load(path);
+            float points = float.Parse(Element(doc, "Size"), CultureInfo.InvariantCulture);
+            return new Font(Element(doc, "FontName"), points * 96 / 72, GraphicsUnit.Pixel);
         }
 
         static string Element(XmlDocument doc, string name)
         {
-            XmlNodeList nodes = doc.GetElementsByTagName(name);
-            return nodes.Count > 0 ? nodes[0].InnerText.Trim() : null;
+            return doc.GetElementsByTagName(name)[0].InnerText.Trim();
         }
     }
 }

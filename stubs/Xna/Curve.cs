@@ -61,11 +61,6 @@ namespace Microsoft.Xna.Framework
                     key.TangentIn = span == 0 ? 0 : rise * (key.Position - prev.Position) / span;
                     key.TangentOut = span == 0 ? 0 : rise * (next.Position - key.Position) / span;
                 }
-                else if (tangentType == CurveTangent.Linear)
-                {
-                    key.TangentIn = key.Value - prev.Value;
-                    key.TangentOut = next.Value - key.Value;
-                }
                 else key.TangentIn = key.TangentOut = 0;
             }
         }

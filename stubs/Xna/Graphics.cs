@@ -10,7 +10,7 @@ using GdiRectangle = System.Drawing.Rectangle;
 
 namespace Microsoft.Xna.Framework.Graphics
 {
-    public enum SpriteEffects { None, FlipHorizontally, FlipVertically }
+    public enum SpriteEffects { None }
     public enum SpriteBlendMode { None, AlphaBlend, Additive }
     public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
     public enum SaveStateMode { None, SaveState }
@@ -89,7 +89,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Begin() { Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.Identity); }
         public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix)
         {
-            if (g != null) throw new InvalidOperationException("Begin cannot be called again until End has been called.");
             g = Gdi.FromImage(device.BackBuffer);
             g.InterpolationMode = InterpolationMode.Bilinear;
             g.TextRenderingHint = TextRenderingHint.AntiAlias;
@@ -97,33 +96,31 @@ namespace Microsoft.Xna.Framework.Graphics
         }
         public void End()
         {
-            if (g == null) throw new InvalidOperationException("Begin must be called before End.");
             g.Dispose(); world.Dispose(); g = null;
         }
 
-        public void Draw(Texture2D texture, Vector2 position, Color color) { DrawTexture(texture, position, null, color, 0, Vector2.Zero, 1, 1, SpriteEffects.None); }
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color) { DrawTexture(texture, position, sourceRectangle, color, 0, Vector2.Zero, 1, 1, SpriteEffects.None); }
+        public void Draw(Texture2D texture, Vector2 position, Color color) { DrawTexture(texture, position, null, color, 0, Vector2.Zero, 1, 1); }
+        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color) { DrawTexture(texture, position, sourceRectangle, color, 0, Vector2.Zero, 1, 1); }
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color)
         {
             DrawTexture(texture, new Vector2(destinationRectangle.X, destinationRectangle.Y), null, color, 0, Vector2.Zero,
-                destinationRectangle.Width / (float)texture.Width, destinationRectangle.Height / (float)texture.Height, SpriteEffects.None);
+                destinationRectangle.Width / (float)texture.Width, destinationRectangle.Height / (float)texture.Height);
         }
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            DrawTexture(texture, position, sourceRectangle, color, rotation, origin, scale, scale, effects);
+            DrawTexture(texture, position, sourceRectangle, color, rotation, origin, scale, scale);
         }
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color) { DrawString(spriteFont, text, position, color, 0, Vector2.Zero, 1, SpriteEffects.None, 0); }
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
-            Vector2 size = effects == SpriteEffects.None ? Vector2.Zero : spriteFont.MeasureString(text);
-            if (!Place(position, rotation, origin, scale, scale, effects, size.X, size.Y)) return;
+            Place(position, rotation, origin, scale, scale);
             using (var brush = new SolidBrush(color.ToGdi())) g.DrawString(text, spriteFont.Font, brush, 0, 0, SpriteFont.Format);
         }
 
-        void DrawTexture(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scaleX, float scaleY, SpriteEffects effects)
+        void DrawTexture(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scaleX, float scaleY)
         {
             Rectangle s = sourceRectangle ?? new Rectangle(0, 0, texture.Width, texture.Height);
-            if (!Place(position, rotation, origin, scaleX, scaleY, effects, s.Width, s.Height)) return;
+            Place(position, rotation, origin, scaleX, scaleY);
             ImageAttributes tint = null;
             if (color != Color.White)
             {
@@ -134,19 +131,14 @@ namespace Microsoft.Xna.Framework.Graphics
             tint?.Dispose();
         }
 
-        // Sets the GDI+ transform: local (flip, -origin, scale, rotate, +position), then the batch matrix.
-        bool Place(Vector2 position, float rotation, Vector2 origin, float scaleX, float scaleY, SpriteEffects effects, float width, float height)
+        // Sets the GDI+ transform: local (-origin, scale, rotate, +position), then the batch matrix.
+        void Place(Vector2 position, float rotation, Vector2 origin, float scaleX, float scaleY)
         {
-            if (g == null) throw new InvalidOperationException("Begin must be called before Draw.");
-            if (!world.IsInvertible || scaleX == 0 || scaleY == 0 || float.IsNaN(position.X + position.Y + rotation + origin.X + origin.Y + scaleX + scaleY)) return false;
             g.Transform = world;
             g.TranslateTransform(position.X, position.Y);
             g.RotateTransform(rotation * (float)(180 / Math.PI));
             g.ScaleTransform(scaleX, scaleY);
             g.TranslateTransform(-origin.X, -origin.Y);
-            if ((effects & SpriteEffects.FlipHorizontally) != 0) { g.TranslateTransform(width, 0); g.ScaleTransform(-1, 1); }
-            if ((effects & SpriteEffects.FlipVertically) != 0) { g.TranslateTransform(0, height); g.ScaleTransform(1, -1); }
-            return true;
         }
     }
 }

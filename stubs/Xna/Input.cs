@@ -7,7 +7,7 @@ using WinForms = System.Windows.Forms;
 namespace Microsoft.Xna.Framework.Input
 {
     // Values are Windows virtual-key codes, as in XNA.
-    public enum Keys { None = 0, Enter = 13, Escape = 27, Space = 32, D = 68, LeftAlt = 164, RightAlt = 165 }
+    public enum Keys { Enter = 13, Escape = 27, Space = 32, D = 68, LeftAlt = 164, RightAlt = 165 }
     public enum ButtonState { Released, Pressed }
 
     public struct KeyboardState
