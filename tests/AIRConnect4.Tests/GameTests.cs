@@ -29,6 +29,7 @@ namespace AIRConnect4.Tests
         [Theory]
         [InlineData("off the board")]
         [InlineData("out of turn")]
+        [InlineData("while its first chip falls into the last free cell")]
         public void Game_ChipLetGoWhereItIsRefusedGoesBackToItsStack(string refusal)
         {
             using (var game = new GameDriver())
@@ -38,9 +39,17 @@ namespace AIRConnect4.Tests
                     game.DropChip(GameDriver.RedStack, 3);
                 int remaining = game.RemainingChips("redChipStack");
                 int redOnBoard = game.ChipsOnBoard(1);
+                if (refusal.StartsWith("while"))
+                {
+                    foreach (int player in new[] { 1, 2, 1, 2, 1 })
+                        game.Board.insertChip(player, 3);
+                    game.Drag(GameDriver.RedStack, GameDriver.AboveColumn(3));
+                    remaining--;
+                    redOnBoard += 4;
+                }
                 game.Grab(GameDriver.RedStack);
                 Assert.Equal(remaining - 1, game.RemainingChips("redChipStack"));
-                game.LetGo(refusal == "out of turn" ? GameDriver.AboveColumn(4) : new GamePoint(250, 120));
+                game.LetGo(refusal == "off the board" ? new GamePoint(250, 120) : GameDriver.AboveColumn(3));
                 game.Frames(60);
                 Assert.Equal(remaining, game.RemainingChips("redChipStack"));
                 Assert.Equal(redOnBoard, game.ChipsOnBoard(1));

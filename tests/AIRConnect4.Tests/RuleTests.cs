@@ -51,6 +51,17 @@ namespace AIRConnect4.Tests
             Assert.Equal(accepted, board.throwInChip(chip));
         }
 
+        [Fact]
+        public void PlayingField_UndoMoveTakesTheTopChipAndLeavesAnEmptyColumnAlone()
+        {
+            PlayingField board = BoardAfter("R2 Y2");
+            board.UndoMove(2);
+            board.UndoMove(0);
+            Assert.Equal(9, board.getField(2, 4));
+            Assert.Equal(1, board.getField(2, 5));
+            Assert.Equal(9, board.getField(0, 5));
+        }
+
         [Theory]
         [InlineData("Y0 Y1 Y2 R0 R1 R6", 3)]  // win
         [InlineData("R4 R4 R4 Y0 Y6 Y3", 4)]  // block
@@ -84,6 +95,10 @@ namespace AIRConnect4.Tests
                 element.setCurrentLatch(latch);
                 Assert.Equal(latch, element.getCurrentLatch());
             }
+            // The end of the handle's travel is the greatest value, and that value puts it there.
+            Assert.Equal(100, element.getSliderValue());
+            element.setSliderValue(100);
+            Assert.Equal(latches, element.getCurrentLatch());
         }
     }
 }

@@ -86,13 +86,13 @@ namespace A.IR_Connect4.GUI
 
         public override int getSliderValue()
         {
-            return minValue + sliderPosition * (maxValue - minValue) / size;
+            return minValue + sliderPosition * (maxValue - minValue) / (size - slider.Width);
         }
 
         public override void setSliderValue(int value)
         {
             if (value >= minValue && value <= maxValue)
-                sliderPosition = size * (value - minValue) / (maxValue - minValue);
+                sliderPosition = (size - slider.Width) * (value - minValue) / (maxValue - minValue);
         }
 
         protected override void snapToLatch()

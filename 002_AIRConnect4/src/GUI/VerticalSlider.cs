@@ -132,8 +132,8 @@ namespace A.IR_Connect4.GUI
         public override int getSliderValue()
         {
             // Maps the position linearly onto minValue..maxValue. For example, min 0, max 100,
-            // size 300 and position 150 give 50.
-            int value = minValue + sliderPosition * (maxValue - minValue) / size;
+            // size 300, a 60 px handle and position 120 give 50.
+            int value = minValue + sliderPosition * (maxValue - minValue) / (size - slider.Height);
             return value;
         }
 
@@ -141,7 +141,7 @@ namespace A.IR_Connect4.GUI
         {
             // Values outside minValue..maxValue are ignored and leave the position unchanged.
             if (value >= minValue && value <= maxValue)
-                sliderPosition = size * (value - minValue) / (maxValue - minValue);
+                sliderPosition = (size - slider.Height) * (value - minValue) / (maxValue - minValue);
         }
 
         protected override void snapToLatch()

@@ -144,7 +144,7 @@ namespace A.IR_Connect4.GameStates
             if (newCursors[i] != null)
             {
                // Compares held-down state between frames, but no action is taken yet.
-               if (oldCursors[i].IsClicked && newCursors[i].IsClicked)
+               if (oldCursors[i] != null && oldCursors[i].IsClicked && newCursors[i].IsClicked)
                {
                }
             }

@@ -38,6 +38,9 @@ namespace A.IR_Connect4.GameStates
         // zur Entpllerung von gedrückten Tasten der Tastatur
         private KeyboardState oldKeyboardState;
 
+        // Escape, das schon beim Initialisieren gedrückt war, zählt erst nach dem Loslassen
+        private bool escapeHeldAtStart;
+
         // name der Textur des Hintegrunds
         private string backgroundTextureName = "menuscreen_en";
 
@@ -202,9 +205,10 @@ namespace A.IR_Connect4.GameStates
                 {
                 }
             }
-            // The keyboard state is captured at initialisation so that an Escape still held from
-            // the title screen does not count as a new press.
+            // The keyboard state is captured at initialisation, and an Escape still held from the
+            // title screen is ignored until it is released, so it does not count as a new press.
             oldKeyboardState = Keyboard.GetState();
+            escapeHeldAtStart = oldKeyboardState.IsKeyDown(Keys.Escape);
         }
 
         /// <summary>
@@ -237,11 +241,13 @@ namespace A.IR_Connect4.GameStates
             var state = Keyboard.GetState();
             // The game exits when Escape is released, not when it is pressed, matching the release
             // test in the title screen.
-            if (state.IsKeyUp(Keys.Escape) && oldKeyboardState.IsKeyDown(Keys.Escape))
+            if (state.IsKeyUp(Keys.Escape) && oldKeyboardState.IsKeyDown(Keys.Escape) && !escapeHeldAtStart)
             {
                 gameStateManager.ExitGame();
                 DeleteScreen();
             }
+            if (state.IsKeyUp(Keys.Escape))
+                escapeHeldAtStart = false;
             oldKeyboardState = state;
 
             // alle GUI-Elemente updaten

@@ -147,9 +147,9 @@ namespace A.IR_Connect4.Logic
         public Vector2 getTopmostChipsPosition()
         {
             float x = position.X;
-            // Each removed chip raises the top by 20 pixels. With 21 chips, y = Y+380-420 = Y-40;
-            // with 0 chips, y = Y+380.
-            float y = position.Y + 380 - 20*remainingChips;
+            // Draw stacks the chips 13 pixels apart from Y+420, so this is the place just above
+            // the top chip: with 20 chips left, y = Y+420-260 = Y+160.
+            float y = position.Y + 420 - 13*remainingChips;
             Vector2 tmp = new Vector2(x, y);
             return tmp;
         }

@@ -56,8 +56,7 @@ namespace A.IR_Connect4.Logic
         private LinkedList<Chip> fallingChips = new LinkedList<Chip>();
         public int Moves
         {
-            get;
-            private set;
+            get { return moves; }
         }
         public Color AcceptedColor
         {
@@ -323,6 +322,8 @@ namespace A.IR_Connect4.Logic
             // falls.
             chip.Position = new Vector2(cornerPosition.X + column * rowColumnOffset.X, chip.Position.Y);
             fallingChips.AddLast(chip);
+            // No colour is accepted while the chip falls; Update passes the turn when it lands.
+            acceptedColor = Color.White;
             return true;
         }
 
@@ -437,7 +438,7 @@ namespace A.IR_Connect4.Logic
             int row = 0;
             // Stops at row 6, one past the bottom, when every cell in the column is empty. The
             // check below then skips the write.
-            while ((playingField[column, row] == 9) && (row != 6))
+            while ((row != 6) && (playingField[column, row] == 9))
             {
                 row++;
             }
@@ -565,7 +566,7 @@ namespace A.IR_Connect4.Logic
                     {
                         rowOf4++;
                     }
-                    if (getField(column, row) + getField(column, row - 1) + getField(column, row - 2) + getField(column, row - 3) == sumToCheck)
+                    if (column < 3 && getField(column, row) + getField(column, row - 1) + getField(column, row - 2) + getField(column, row - 3) == sumToCheck)
                     {
                         rowOf4++;
                     }
@@ -681,7 +682,7 @@ namespace A.IR_Connect4.Logic
             for (int row = 5; row > 2; row--)
             {
                 //row checking
-                for (int column = 0; column < 4; column++)
+                for (int column = 0; column < 3; column++)
                 {
                     if (getField(column, row) + getField(column, row - 1) + getField(column, row - 2) + getField(column, row - 3) == sumToCheck)
                     {
