@@ -86,12 +86,12 @@ namespace A.IR_Connect4
         {
             // The backgrounds are laid out for 1440x900, so both axis ratios are taken against
             // that size; for a 1920x1080 buffer scaleX is 1.333 and scaleY is 1.2.
-            float scaleX = (float)graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / 1440f;
-            float scaleY = (float)graphics.GraphicsDevice.PresentationParameters.BackBufferHeight / 900f;
+            float scaleX = graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / 1440f;
+            float scaleY = graphics.GraphicsDevice.PresentationParameters.BackBufferHeight / 900f;
 
             // vertikal und horizontaler Offset
-            float offsetX = (0.5f * ((float)graphics.GraphicsDevice.PresentationParameters.BackBufferWidth - 1440f*scaleY)); 
-            float offsetY = (0.5f * ((float)graphics.GraphicsDevice.PresentationParameters.BackBufferHeight - 900f *scaleX));
+            float offsetX = (0.5f * (graphics.GraphicsDevice.PresentationParameters.BackBufferWidth - 1440f*scaleY)); 
+            float offsetY = (0.5f * (graphics.GraphicsDevice.PresentationParameters.BackBufferHeight - 900f *scaleX));
 
             // nimm in x und y Richtung die Skalierung, die kleiner ist
             // als die andere
@@ -194,11 +194,10 @@ namespace A.IR_Connect4
             this.Window.ClientSizeChanged += new EventHandler(WindowSizeChanged);
 
             // initiale bestimmung der globalen Transformationsmatrix
-            float scaleX = (float)graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / 1440f;
+            float scaleX = graphics.GraphicsDevice.PresentationParameters.BackBufferWidth / 1440f;
             float scaleY = scaleX;
             float offsetX = 0.0f;
-            float offsetY = (0.5f * ((float)
-                graphics.GraphicsDevice.PresentationParameters.BackBufferHeight - 900f * scaleY));
+            float offsetY = (0.5f * (graphics.GraphicsDevice.PresentationParameters.BackBufferHeight - 900f * scaleY));
             Vector3 scaleVec = new Vector3(scaleX, scaleY, 1f);
             globalTransformation = Matrix.CreateScale(scaleVec)
                 * Matrix.CreateTranslation(offsetX, offsetY, 0);

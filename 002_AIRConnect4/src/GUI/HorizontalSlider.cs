@@ -49,7 +49,7 @@ namespace A.IR_Connect4.GUI
             if (isAttached)
             {
                 int offsetX = (int) cursorsInfo[(int)attachedToDevice].CursorPosition.X - (int) originPosition.X - clickOffsetX;
-                sliderPosition = (int) MathHelper.Clamp((float)offsetX, 0, size - slider.Width);
+                sliderPosition = (int) MathHelper.Clamp(offsetX, 0, size - slider.Width);
             }
             foreach (CursorInfo curInfo in cursorsInfo)
             {
@@ -69,7 +69,7 @@ namespace A.IR_Connect4.GUI
         public override void Draw(GameTime gameTime)
         {
             base.Draw(gameTime);
-            spriteBatch.Draw(guiTexture, originPosition + new Vector2(sliderPosition, (int) (- 0.5f * slider.Height)), (Rectangle?)slider, Color.White);
+            spriteBatch.Draw(guiTexture, originPosition + new Vector2(sliderPosition, (int) (- 0.5f * slider.Height)), slider, Color.White);
         }
 
         public override int getCurrentLatch()

@@ -62,7 +62,7 @@ namespace A.IR_Connect4.GUI
                 // clickOffsetY keeps the point where the handle was grabbed under the cursor, so
                 // the handle does not jump to the cursor on the first frame.
                 int offsetY = (int) cursorsInfo[(int)attachedToDevice].CursorPosition.Y - (int) originPosition.Y - clickOffsetY;
-                sliderPosition = (int) MathHelper.Clamp((float)offsetY, 0, size - slider.Height);
+                sliderPosition = (int) MathHelper.Clamp(offsetY, 0, size - slider.Height);
             }
             foreach (CursorInfo curInfo in cursorsInfo)
             {
@@ -86,7 +86,7 @@ namespace A.IR_Connect4.GUI
             base.Draw(gameTime);
             int sliderOriginX = (int) (- 0.5f * slider.Width);
             int sliderOriginY = sliderPosition;
-            spriteBatch.Draw(guiTexture, originPosition + new Vector2(sliderOriginX, sliderOriginY), (Rectangle?)slider, Color.White);
+            spriteBatch.Draw(guiTexture, originPosition + new Vector2(sliderOriginX, sliderOriginY), slider, Color.White);
         }
 
         public override int getCurrentLatch()

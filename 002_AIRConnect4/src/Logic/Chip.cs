@@ -160,8 +160,8 @@ namespace A.IR_Connect4.Logic
          {
             // Curves are evaluated in seconds since the start. Before the first key the curve
             // holds the start value, because the keys begin at 0.5 s.
-            this.position.X = (float)trajectoryX.Evaluate((float)gameTime.TotalGameTime.TotalSeconds - trajectoryStartTime);
-            this.position.Y = (float)trajectoryY.Evaluate((float)gameTime.TotalGameTime.TotalSeconds - trajectoryStartTime);
+            this.position.X = trajectoryX.Evaluate((float)gameTime.TotalGameTime.TotalSeconds - trajectoryStartTime);
+            this.position.Y = trajectoryY.Evaluate((float)gameTime.TotalGameTime.TotalSeconds - trajectoryStartTime);
 
             // Stops following once the elapsed time passes the last X key, so the chip then falls
             // from its final point.

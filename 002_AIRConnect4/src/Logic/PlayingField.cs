@@ -190,13 +190,13 @@ namespace A.IR_Connect4.Logic
                     if (playingField[column, row] == 1)
                     {
                         Vector2 chipPos = new Vector2(cornerPosition.X + column * rowColumnOffset.X, cornerPosition.Y + row * rowColumnOffset.Y);
-                        spriteBatch.Draw(chipsTexture, chipPos, (Rectangle?)redChipPosition, Color.White);
+                        spriteBatch.Draw(chipsTexture, chipPos, redChipPosition, Color.White);
                     }
                     else if (playingField[column, row] == 2)
                     {
                         Vector2 chipPos = new Vector2(cornerPosition.X + column * rowColumnOffset.X, cornerPosition.Y + row * rowColumnOffset.Y);
 
-                        spriteBatch.Draw(chipsTexture, chipPos, (Rectangle?)yellowChipPosition, Color.White);
+                        spriteBatch.Draw(chipsTexture, chipPos, yellowChipPosition, Color.White);
                     }
                 }
             }
