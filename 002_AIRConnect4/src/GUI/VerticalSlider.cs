@@ -125,7 +125,7 @@ namespace A.IR_Connect4.GUI
                 float latchPositionsFloat = latchingPositions;
                 // Spreads the middle latches evenly over the travel. With 5 latches and size 300,
                 // latch 3 becomes (2 / 4) * 240 = 120.
-                sliderPosition = (int) (((latchFloat - 1.0f)/(latchPositionsFloat -1.0f))* (size - 60));
+                sliderPosition = (int) (((latchFloat - 1.0f)/(latchPositionsFloat -1.0f))* (size - slider.Height));
             }
         }
 

@@ -70,8 +70,6 @@ namespace A.IR_Connect4.GameStates
                 videoStarted = true;
             }
 
-            Titlescreen titlescreen;
-
             // Tastatureingaben abfragen
             var state = Keyboard.GetState();
             // falls Escape gedrückt wurde wird das Intro gestoppt
@@ -84,11 +82,10 @@ namespace A.IR_Connect4.GameStates
             // aktiv gesetzt
             if (videoPlayer.State == MediaState.Stopped && this.videoStarted)
             {
-                var keyboardState = Keyboard.GetState();
                 // erst wechseln, wenn Escape losgelassen wurde (kein Prellen)
-                if (keyboardState.IsKeyUp(Keys.Escape))
+                if (state.IsKeyUp(Keys.Escape))
                 {
-                    titlescreen = new Titlescreen(game, gameStateManager);
+                    Titlescreen titlescreen = new Titlescreen(game, gameStateManager);
                     gameStateManager.AddGameState(titlescreen);
 
                     // der Mauszeiger wird wieder aktiv geschaltet

@@ -150,8 +150,7 @@ namespace A.IR_Connect4.Logic
             // Draw stacks the chips 13 pixels apart from Y+420, so this is the place just above
             // the top chip: with 20 chips left, y = Y+420-260 = Y+160.
             float y = position.Y + 420 - 13*remainingChips;
-            Vector2 tmp = new Vector2(x, y);
-            return tmp;
+            return new Vector2(x, y);
         }
 
         /// <summary>

@@ -144,8 +144,7 @@ namespace A.IR_Connect4.Logic
                     // slot in that column. It is only then written into the grid.
                     if (chip.PositionCenter.Y > cornerPosition.Y + firstEmptyRow * rowColumnOffset.Y)
                     {
-                        Color chipColor = chip.Color;
-                        if (chipColor.Equals(Color.Red))
+                        if (chip.Color.Equals(Color.Red))
                         {
                             playingField[columnOfPhysicsField, firstEmptyRow] = 1;
                             // The turn passes only when a chip lands, so a second chip of the same
@@ -215,8 +214,7 @@ namespace A.IR_Connect4.Logic
             {
                 float newX = cornerPosition.X + 1 + rowColumnOffset.X * column;
                 float newY = cornerPosition.Y -150;
-                Vector2 newPosition = new Vector2(newX, newY);
-                return newPosition;
+                return new Vector2(newX, newY);
             }
             else
             {
